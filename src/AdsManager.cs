@@ -1,3 +1,4 @@
+using MTUnityUtils;
 using UnityEngine;
 
 public class AdsManager : MonoBehaviour

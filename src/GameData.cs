@@ -1,4 +1,5 @@
 using System;
+using MTUnityUtils;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 

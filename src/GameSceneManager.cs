@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using MTUnityUtils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -736,7 +737,7 @@ public class GameSceneManager : PBase {
             m_ShowBall = WJUtils.InstantiatePrefab("Skin/" + GameData.GetSkin(), m_RootShow.gameObject);
             m_ShowBall.name = currentskin;
             m_ShowBall.transform.localPosition = new Vector3(0f, -0.55f, -2f);
-            var color = ObstacleConfig.Instance.GetColor((ObstacleConfig.ColorType)UnityEngine.Random.Range((int)ObstacleConfig.ColorType.BLUE, (int)ObstacleConfig.ColorType.YELLOW + 1));
+            var color = ObstacleConfig.Instance.GetColor((ObstacleConfig.ColorType)UnityEngine.Random.Range((int)ObstacleConfig.ColorType.Blue, (int)ObstacleConfig.ColorType.Yellow + 1));
             var mr = m_ShowBall.GetComponentInChildren<MeshRenderer>();
             foreach (var material in mr.sharedMaterials) {
                 if (material.name != "Black") {

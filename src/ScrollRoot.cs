@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SWNETUI4;
 using UnityEngine;
 
 public class ScrollRoot : MonoBehaviour
