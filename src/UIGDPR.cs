@@ -83,12 +83,12 @@ public class UIGDPR : MonoBehaviour
         }
 
         GameData.SetGDPR_ADS(_bAllowAds);
-        GameData.SetGDPR_Analytics(_bAllowAnalytics);
         
         if (!GameData.GetGDPR_Analytics() && _bAllowAnalytics)
         {
             TrackGDPR();
         }
+        GameData.SetGDPR_Analytics(_bAllowAnalytics);
 
         GameData.InitGDPRState();
         

@@ -15,8 +15,6 @@ public static class WJSound2D
     /// <summary>Plays until Time.realtimeSinceStartup passes its start + clip.length.</summary>
     public static void PlayEffect(AudioClip clip, float volume)
     {
-        if (clip == null)
-            return;
         Debug.Log("[SDK] sound effect " + clip.name + " at volume " + volume.ToString("F2", CultureInfo.InvariantCulture));
         s_Playing.RemoveAll(p => Time.realtimeSinceStartup >= p.Value);
         s_Playing.Add(new KeyValuePair<AudioClip, float>(clip, Time.realtimeSinceStartup + clip.length));
@@ -24,7 +22,7 @@ public static class WJSound2D
 
     public static bool IsPlaying(AudioClip clip)
     {
-        return s_Playing.Exists(p => p.Key == clip && clip != null && Time.realtimeSinceStartup < p.Value);
+        return s_Playing.Exists(p => p.Key == clip && Time.realtimeSinceStartup < p.Value);
     }
 
     public static void StopAllEffect()

@@ -1,10 +1,8 @@
-// Stand-in for the publisher SDK (WJUtils): prefabs through Resources, banner, interstitial and rewarded-video ads that log and raise their events, GDPR consent, device id and the native dialogs. Nothing is paid for.
+// Stand-in for the publisher SDK (WJUtils): prefabs through Resources, banner, interstitial and rewarded-video ads that log and raise their events, GDPR consent (logged), device id and the native dialogs. Nothing is paid for.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using UnityEngine;
 
 public static class WJUtils
@@ -21,7 +19,6 @@ public static class WJUtils
 
     static readonly HashSet<string> s_Unlocked = new HashSet<string>();
     static bool s_AdsVisible;
-    static bool s_GDPRAdsConsent;
 
     static WJUtils()
     {
@@ -34,7 +31,6 @@ public static class WJUtils
             onAdsClick = null;
             s_Unlocked.Clear();
             s_AdsVisible = false;
-            s_GDPRAdsConsent = false;
         };
     }
 
@@ -105,7 +101,6 @@ public static class WJUtils
 
     public static void setGDPRAdsConsent(bool consent)
     {
-        s_GDPRAdsConsent = consent;
         Debug.Log("[SDK] GDPR ads consent " + consent);
     }
 
@@ -116,19 +111,13 @@ public static class WJUtils
         return int.TryParse(Environment.GetEnvironmentVariable("WJ_GDPR_REGION"), out type) ? type : 0;
     }
 
-    /// <summary>WJ_DEVICE_ID when set, else the machine id, else a hex string made from the machine name.</summary>
+    /// <summary>WJ_DEVICE_ID when set, else the machine id (hex digits).</summary>
     public static string GetDeviceUID()
     {
         string id = Environment.GetEnvironmentVariable("WJ_DEVICE_ID");
         if (!string.IsNullOrEmpty(id))
             return id;
-        if (File.Exists("/etc/machine-id"))
-        {
-            id = new string(File.ReadAllText("/etc/machine-id").Where(Uri.IsHexDigit).ToArray());
-            if (id.Length > 0)
-                return id;
-        }
-        return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLower();
+        return new string(File.ReadAllText("/etc/machine-id").Where(Uri.IsHexDigit).ToArray());
     }
 
     public static void CallAction_Void(int action, string arg)

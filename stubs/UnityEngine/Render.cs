@@ -25,22 +25,13 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        public Vector3[] normals = new Vector3[0];
         public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0], uv2 = new Vector2[0], uv3 = new Vector2[0], uv4 = new Vector2[0];
         public int subMeshCount => 1;
         public Bounds bounds => Bounds.FromPoints(vertices);
         public void RecalculateBounds() { }
-        public void RecalculateNormals()
-        {
-            normals = new Vector3[vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3)
-            {
-                Vector3 n = Vector3.Cross(vertices[triangles[i + 1]] - vertices[triangles[i]], vertices[triangles[i + 2]] - vertices[triangles[i]]);
-                for (int k = 0; k < 3; k++) normals[triangles[i + k]] += n;
-            }
-            for (int i = 0; i < normals.Length; i++) normals[i] = normals[i].normalized;
-        }
+        /// <summary>Normals only serve lighting, which nothing here does.</summary>
+        public void RecalculateNormals() { }
     }
 
     public class MeshFilter : Component
@@ -56,7 +47,6 @@ namespace UnityEngine
         public Material(string name) { this.name = name; }
         public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
         public Color GetColor(string propertyName) => m_Colors.TryGetValue(propertyName, out var c) ? c : Color.white;
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
     }
 
     public class Renderer : Component

@@ -78,7 +78,6 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static Object Load(string path) => EngineHost.LoadAsset(path);
         public static T Load<T>(string path) where T : Object => EngineHost.LoadAsset(path) as T;
         public static Object[] LoadAll(string path) => EngineHost.LoadAll(path);
         public static void UnloadAsset(Object assetToUnload) { }

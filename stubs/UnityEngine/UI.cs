@@ -34,13 +34,12 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 delta, position;
+        public Vector2 delta;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
     public class AxisEventData : BaseEventData
     {
-        public Vector2 moveVector;
         public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
