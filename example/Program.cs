@@ -96,6 +96,14 @@ static class Program
                 }
             }
         }
+        SkinSceneManager skins = SkinSceneManager.Instance;
+        if (skins != null)
+        {
+            ScrollRoot scroll = skins.m_ScrollRoot;
+            int selected = Mathf.RoundToInt(-scroll.transform.localPosition.x / scroll.CellGap);
+            int i = 0;
+            foreach (Transform skin in scroll.transform) Console.WriteLine("skin " + skin.name + (i++ == selected ? " (selected)" : string.Empty));
+        }
         GameSceneManager game = GameSceneManager.Instance;
         if (game == null) return;
         Console.WriteLine("score " + game.GameScore + "  power " + game.GamePower + "  level " + GameData.GetLevelCurrent() + "  best " + GameData.GetScoreBest());
