@@ -29,11 +29,7 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             Vector3 start = Vector3.zero;
-            return DOTween.Add(new Tweener(target, duration, () => start = target.localPosition, e =>
-            {
-                Vector3 p = Vector3.Lerp(start, endValue, e);
-                target.localPosition = snapping ? new Vector3(Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.y), Mathf.RoundToInt(p.z)) : p;
-            }));
+            return DOTween.Add(new Tweener(target, duration, () => start = target.localPosition, e => target.localPosition = Vector3.Lerp(start, endValue, e)));
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
@@ -73,7 +69,6 @@ namespace DG.Tweening
                     }
                     left -= segment;
                 }
-                target.position = points[0];
             }));
         }
 

@@ -197,7 +197,7 @@ namespace UnityEngine
             {
                 if (c.m_Done || c.m_Owner.m_Destroyed || !c.m_Owner.gameObject.activeInHierarchy) { c.m_Done = true; continue; }
                 bool ready = c.m_Wait is WaitForEndOfFrame ? endOfFrame
-                    : !endOfFrame && (c.m_Wait is WaitForSeconds ? Time.time >= c.m_ResumeAt - 1e-5f : !(c.m_Wait is Coroutine other) || other.m_Done);
+                    : !endOfFrame && (!(c.m_Wait is WaitForSeconds) || Time.time >= c.m_ResumeAt - 1e-5f);
                 if (ready) Step(c);
             }
             s_Coroutines.RemoveAll(c => c.m_Done);
@@ -282,8 +282,7 @@ namespace UnityEngine
         // ---- Instantiate: deep clone of a GameObject tree; references inside the tree point at the clones ----
         internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null) return (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+            GameObject src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component, Component)>();
             GameObject root = CloneTree(src, map, pairs);
