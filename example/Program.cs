@@ -25,9 +25,9 @@ static class Program
             switch (a[0])
             {
                 case "wait": EngineHost.Run(float.Parse(a[1], CultureInfo.InvariantCulture), FrameTime); break;
-                case "tap": Touch(0f, false); break;
-                case "drag": Touch(float.Parse(a[1], CultureInfo.InvariantCulture), true); break;
-                case "press": Press(a[1], a.Length > 2 ? a[2] : null); break;
+                case "tap": EngineHost.Deliver(() => Touch(0f, false)); break;
+                case "drag": EngineHost.Deliver(() => Touch(float.Parse(a[1], CultureInfo.InvariantCulture), true)); break;
+                case "press": EngineHost.Deliver(() => Press(a[1], a.Length > 2 ? a[2] : null)); break;
                 case "back": EngineHost.PressKey(KeyCode.Escape); break;
                 case "focus": EngineHost.Focus(a.Length > 1 && a[1] == "on"); break;
                 case "show": Show(); break;

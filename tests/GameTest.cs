@@ -46,19 +46,25 @@ public abstract class GameTest : IDisposable
     protected static void Tap()
     {
         var e = new PointerEventData(null);
-        UIManager.Instance.m_TouchPlayEvent.OnPointerDown(e);
-        UIManager.Instance.m_TouchPlayEvent.OnPointerUp(e);
+        EngineHost.Deliver(() =>
+        {
+            UIManager.Instance.m_TouchPlayEvent.OnPointerDown(e);
+            UIManager.Instance.m_TouchPlayEvent.OnPointerUp(e);
+        });
     }
 
     protected static void Drag(float dx)
     {
         UGUIEvent touch = UIManager.Instance.m_TouchPlayEvent;
         var e = new PointerEventData(null) { delta = new Vector2(dx, 0f) };
-        touch.OnPointerDown(e);
-        touch.OnBeginDrag(e);
-        touch.OnDrag(e);
-        touch.OnEndDrag(e);
-        touch.OnPointerUp(e);
+        EngineHost.Deliver(() =>
+        {
+            touch.OnPointerDown(e);
+            touch.OnBeginDrag(e);
+            touch.OnDrag(e);
+            touch.OnEndDrag(e);
+            touch.OnPointerUp(e);
+        });
     }
 
     /// <summary>Angle round the tube: 0 straight down, growing the way a positive drag turns the ball.</summary>

@@ -190,7 +190,10 @@ public class JobTests : GameTest
         Play(3f, 0f, true);
         Assert.Equal("Best " + GameData.GetScoreBest(), Win<UIGameOver>(EUIName.GameOver).Text_ScoreBest.text);
         Tap();
-        Run(0.1f);
+        EngineHost.Frame();
+        float start = Angle(Ball.transform.position);
+        Drag(30f);
+        Assert.Equal(10f, Delta(Angle(Ball.transform.position), start), 1);
         Assert.NotNull(Win<UIGamePlay>(EUIName.GamePlay));
     }
 

@@ -54,6 +54,14 @@ namespace UnityEngine
         public static void AddScene(string name, Action build) { s_Scenes[name] = build; }
         public static void PressKey(KeyCode key) { s_KeysUp.Add(key); }
         public static void Focus(bool focus) { Broadcast("OnApplicationFocus", false, focus); }
+        /// <summary>Hands input to the game where Unity's EventSystem does: after the Start of every object made in earlier frames; logs what it throws.</summary>
+        public static void Deliver(Action input)
+        {
+            RunStarts();
+            try { input(); }
+            catch (Exception e) { Fail(e is TargetInvocationException t ? t.InnerException : e); }
+        }
+
         public static void Run(float seconds, float dt = 1f / 60f) { for (int i = Mathf.RoundToInt(seconds / dt); i > 0; i--) Frame(dt); }
 
         public static void Frame(float dt = 1f / 60f)
