@@ -54,7 +54,10 @@ static class Program
         touch.OnPointerUp(e);
     }
 
-    /// <summary>A button: calls that public handler on the newest open window or scene UI that has it.</summary>
+    /// <summary>
+    /// A button: calls that public handler on the newest open window or scene UI that has it. A toggle's handler OnToggle_X
+    /// first moves the Toggle_X beside it, as a tap does; ButtonEvent_X calls nothing while a Btn_X beside it is hidden.
+    /// </summary>
     static void Press(string method, string arg)
     {
         MonoBehaviour[] all = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>();
@@ -64,10 +67,23 @@ static class Program
             if (m == null || m.DeclaringType.Assembly != typeof(GameStart).Assembly) continue;
             ParameterInfo[] p = m.GetParameters();
             object[] args = p.Length == 0 ? new object[0] : new object[] { Convert.ChangeType(arg, p[0].ParameterType, CultureInfo.InvariantCulture) };
+            object control = Control(all[i], method.StartsWith("OnToggle_") ? method.Substring(2) : method.Replace("ButtonEvent_", "Btn_"));
+            GameObject button = control as GameObject ?? (control as Button)?.gameObject;
+            if (button != null && !button.activeInHierarchy)
+            {
+                Console.WriteLine(method + ": " + button.name + " is hidden");
+                return;
+            }
+            if (control is Toggle toggle) toggle.isOn = (bool)args[0];
             m.Invoke(all[i], args);
             return;
         }
         Console.WriteLine("nothing open has " + method);
+    }
+
+    static object Control(MonoBehaviour owner, string field)
+    {
+        return owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(owner);
     }
 
     static float Angle(Vector3 p)
@@ -89,7 +105,8 @@ static class Program
                     Toggle toggle = t.GetComponent<Toggle>();
                     Slider slider = t.GetComponent<Slider>();
                     Image image = t.GetComponent<Image>();
-                    string state = !t.gameObject.activeInHierarchy ? "off" : text != null ? "\"" + text.text.Replace("\n", " | ") + "\""
+                    Graphic graphic = t.GetComponent<Graphic>();
+                    string state = !t.gameObject.activeInHierarchy || (graphic != null && graphic.color.a == 0f) ? "off" : text != null ? "\"" + text.text.Replace("\n", " | ") + "\""
                         : toggle != null ? (toggle.isOn ? "on" : "off") : slider != null ? slider.value.ToString("F2")
                         : image != null && image.fillAmount < 1f ? "fill " + image.fillAmount.ToString("F2") : null;
                     if (state != null) Console.WriteLine("  " + t.name + ": " + state);
