@@ -67,7 +67,8 @@ static class Program
             if (m == null || m.DeclaringType.Assembly != typeof(GameStart).Assembly) continue;
             ParameterInfo[] p = m.GetParameters();
             object[] args = p.Length == 0 ? new object[0] : new object[] { Convert.ChangeType(arg, p[0].ParameterType, CultureInfo.InvariantCulture) };
-            object control = Control(all[i], method.StartsWith("OnToggle_") ? method.Substring(2) : method.Replace("ButtonEvent_", "Btn_"));
+            string field = method.StartsWith("OnToggle_") ? method.Substring(2) : method.Replace("ButtonEvent_", "Btn_");
+            object control = all[i].GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(all[i]);
             GameObject button = control as GameObject ?? (control as Button)?.gameObject;
             if (button != null && !button.activeInHierarchy)
             {
@@ -79,11 +80,6 @@ static class Program
             return;
         }
         Console.WriteLine("nothing open has " + method);
-    }
-
-    static object Control(MonoBehaviour owner, string field)
-    {
-        return owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(owner);
     }
 
     static float Angle(Vector3 p)
