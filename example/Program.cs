@@ -57,6 +57,7 @@ static class Program
     /// <summary>
     /// A button: calls that public handler on the newest open window or scene UI that has it. A toggle's handler OnToggle_X
     /// first moves the Toggle_X beside it, as a tap does; ButtonEvent_X calls nothing while a Btn_X beside it is hidden.
+    /// A component argument, such as the Text of a link, is that component of the window's child named ARG.
     /// </summary>
     static void Press(string method, string arg)
     {
@@ -66,7 +67,9 @@ static class Program
             MethodInfo m = all[i].GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
             if (m == null || m.DeclaringType.Assembly != typeof(GameStart).Assembly) continue;
             ParameterInfo[] p = m.GetParameters();
-            object[] args = p.Length == 0 ? new object[0] : new object[] { Convert.ChangeType(arg, p[0].ParameterType, CultureInfo.InvariantCulture) };
+            Type type = p.Length == 0 ? null : p[0].ParameterType;
+            object[] args = type == null ? new object[0] : new object[] { !typeof(Component).IsAssignableFrom(type) ? Convert.ChangeType(arg, type, CultureInfo.InvariantCulture)
+                : Array.Find(all[i].GetComponentsInChildren<Component>(true), c => c.name == arg && type.IsInstanceOfType(c)) ?? throw new ArgumentException(all[i].name + " has no " + arg) };
             string field = method.StartsWith("OnToggle_") ? method.Substring(2) : method.Replace("ButtonEvent_", "Btn_");
             object control = all[i].GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(all[i]);
             GameObject button = control as GameObject ?? (control as Button)?.gameObject;

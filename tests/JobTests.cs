@@ -265,6 +265,8 @@ public class JobTests : GameTest
         Assert.False(WJUtils.IsAdsVisible());
         EngineHost.Focus(false);
         Assert.True(Logged("[Track] gdpr,4"));
+        gdpr.ButtonEvent_URL(gdpr.Root_Page[0].GetComponentInChildren<Text>());
+        Assert.True(Logged("[Application] OpenURL http://privacy.example/"));
         gdpr.ButtonEvent_Next(0);
         gdpr.ButtonEvent_Next(1);
         gdpr.Toggle_Analytics.isOn = false;

@@ -166,7 +166,7 @@ namespace UnityEngine
         static void Fail(Exception e)
         {
             Exceptions.Add(e);
-            Console.Error.WriteLine("Exception: " + e);
+            Console.Error.WriteLine("Exception: " + e.GetType() + ": " + e.Message);
         }
 
         // ---- coroutines and invokes ----
