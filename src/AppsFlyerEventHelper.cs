@@ -13,7 +13,13 @@ public class AppsFlyerEventHelper
         {
             if (sAppsFlyerEvent == null)
             {
+#if UNITY_ANDROID && !UNITY_EDITOR
                 sAppsFlyerEvent = new AppsFlyerEventAndroidImpl();
+#elif UNITY_IOS && !UNITY_EDITOR
+                sAppsFlyerEvent = new AppsFlyerEventIosImpl();
+#else
+                sAppsFlyerEvent = new AppsFlyerEventStandaloneImpl();
+#endif
             }
             return sAppsFlyerEvent;
         }

@@ -30,7 +30,7 @@ public class MeshTest : MonoBehaviour
         verticesList.Add(new Vector3(-Width, Width, -Width));
         verticesList.Add(new Vector3(-Width, Width, Width));
         verticesList.Add(new Vector3(Width, Width, Width));
-        verticesList.Add(new Vector3(Width, -Width, -Width));
+        verticesList.Add(new Vector3(Width, Width, -Width));
         verticesList.Add(new Vector3(-Width, Width, Width));
         verticesList.Add(new Vector3(-Width, -Width, Width));
         verticesList.Add(new Vector3(Width, -Width, Width));
@@ -112,7 +112,7 @@ public class MeshTest : MonoBehaviour
         1,6,2,
         4,6,5,
         4,7,6,
-        4,0,7,
+        4,0,3,
         4,3,7,
         0,4,5,
         0,5,1,

@@ -18,7 +18,7 @@ public class ObstacleExplode : MonoBehaviour
     [ContextMenu("Test Color")]
     void TestColor()
     {
-        SetColor((ObstacleConfig.ColorType)Random.Range(1, 4));
+        SetColor((ObstacleConfig.ColorType)Random.Range(1, 5));
     }
 
 }

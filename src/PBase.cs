@@ -22,7 +22,7 @@ public class PBase : MonoBehaviour {
     
     protected void AutoInitEventMask() {
         if (null != mEventMask) {
-            Destroy(mEventMask);
+            Destroy(mEventMask.gameObject);
         }
         mEventMask = NGUITools.AddChild<UIPanel>(GameObject.Find("UI Root"));
         mEventMask.name = "Event Mask";

@@ -146,6 +146,7 @@ public class SkinSceneManager : PBase
             {
                 result = List_UnlockSkin[i];
                 List_UnlockSkin.RemoveAt(i);
+                break;
             }
             else
             {

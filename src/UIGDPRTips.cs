@@ -34,7 +34,7 @@ public class UIGDPRTips : MonoBehaviour
         }
 
         Vector3 pos = new Vector3(0, from, 0);
-        m_Tweener = DOTween.To(() => Root.anchoredPosition3D, x => pos = x, new Vector3(0, to, 0), 0.5f).OnUpdate(() =>
+        m_Tweener = DOTween.To(() => pos, x => pos = x, new Vector3(0, to, 0), 0.5f).OnUpdate(() =>
         {
             Root.anchoredPosition3D = pos;
         }).SetUpdate(true).SetAutoKill(true);

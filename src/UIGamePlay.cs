@@ -120,9 +120,9 @@ public class UIGamePlay : MonoBehaviour
 
             Color color = Im_Perfect.color;
             color.a = 1;
-            DOTween.To(() => Im_Perfect.color, x => Im_Perfect.color = x, color, 0.2f).SetAutoKill(true);
+            DOTween.To(() => Im_Perfect.color, x => Im_Perfect.color = x, color, 0.2f).SetAutoKill(true).SetTarget(Im_Perfect);
             color.a = 0;
-            DOTween.To(() => Im_Perfect.color, x => Im_Perfect.color = x, color, 0.2f).SetDelay(0.7f).SetAutoKill(true);
+            DOTween.To(() => Im_Perfect.color, x => Im_Perfect.color = x, color, 0.2f).SetDelay(0.7f).SetAutoKill(true).SetTarget(Im_Perfect);
         }
     }
 
@@ -214,9 +214,9 @@ public class UIGamePlay : MonoBehaviour
 
         Color color = Im_Miss.color;
         color.a = 1;
-        DOTween.To(() => Im_Miss.color, x => Im_Miss.color = x, color, 0.2f).SetAutoKill(true);
+        DOTween.To(() => Im_Miss.color, x => Im_Miss.color = x, color, 0.2f).SetAutoKill(true).SetTarget(Im_Miss);
         color.a = 0;
-        DOTween.To(() => Im_Miss.color, x => Im_Miss.color = x, color, 0.2f).SetDelay(0.7f).SetAutoKill(true);
+        DOTween.To(() => Im_Miss.color, x => Im_Miss.color = x, color, 0.2f).SetDelay(0.7f).SetAutoKill(true).SetTarget(Im_Miss);
     }
 
     void GameOver()

@@ -490,6 +490,9 @@ public class JobTests : GameTest
         Mesh mesh = cube.GetComponent<MeshFilter>().sharedMesh;
         Assert.Equal(8, mesh.vertices.Length);
         Assert.Equal(36, mesh.triangles.Length);
+        var edges = new System.Collections.Generic.HashSet<(int, int)>(); // a closed cube: each edge once each way
+        for (int i = 0; i < 36; i++) Assert.True(edges.Add((mesh.triangles[i], mesh.triangles[i - i % 3 + (i + 1) % 3])));
+        Assert.All(edges, e => Assert.Contains((e.Item2, e.Item1), edges));
         Assert.Equal(new Vector3(2f, 2f, 2f), cube.GetComponent<MeshRenderer>().bounds.size);
 
         UGUIEvent events = new GameObject("events").AddComponent<UGUIEvent>();

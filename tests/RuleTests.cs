@@ -452,6 +452,19 @@ public class RuleTests : GameTest
         }
     }
 
+    class MaskedScene : PBase { public void Mask() { AutoInitEventMask(); } }
+
+    [Fact]
+    public void ANewEventMaskTakesTheOldOnesPlace()
+    {
+        Launch();
+        MaskedScene scene = new GameObject("scene").AddComponent<MaskedScene>();
+        scene.Mask();
+        scene.Mask();
+        Run(0.05f);
+        Assert.Single(Object.FindObjectsOfType<UIWidget>());
+    }
+
     static void ReloadStrings()
     {
         const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;

@@ -113,6 +113,7 @@ namespace DG.Tweening
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.m_Delay = delay; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { t.m_AutoKill = autoKillOnCompletion; return t; }
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.m_Target = target; return t; }
 
         /// <summary>true: advances on unscaled time, so it runs while Time.timeScale is 0.</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.m_Independent = isIndependentUpdate; return t; }
