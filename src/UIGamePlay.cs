@@ -104,7 +104,7 @@ public class UIGamePlay : MonoBehaviour
             Im_Power[i].enabled = i < power;
         }
 
-        if (power >= 5)
+        if (power >= GameSceneManager.MAX_POWER)
         {
             for (int i = 0; i < Im_Power.Length; i++)
             {
@@ -196,7 +196,7 @@ public class UIGamePlay : MonoBehaviour
             m_TweenerPower.Kill();
         }
 
-        int power = 5;
+        int power = GameSceneManager.MAX_POWER;
 
         m_TweenerPower = DOTween.To(() => power, x => power = x, 0, 2).SetEase(Ease.Linear).SetAutoKill(true).OnUpdate(() =>
         {
