@@ -511,9 +511,8 @@ public class GameSceneManager : PBase {
         m_CreatObstacleNum -= List_CurrentObstacle.Count;
         //预生成的部分障碍物属于下一关卡，需要让关卡回档
         if (GameData.GameType == GameData.GameModeType.Endless && m_CreatObstacleNum < 0) {
-            int a = m_CreatObstacleNum;
             SetLevelData(GameData.GetLevelCurrent() - 1);
-            m_CreatObstacleNum = m_LevelData.Obstacle.Length + a;
+            m_CreatObstacleNum += m_LevelData.Obstacle.Length;
         }
         ClearObstacle();
 
